@@ -46,9 +46,9 @@ public class SortingManager : MonoBehaviour
             // order.
             PeepObj[] allPeeps = PersonsManager.instance.newPersonParent.GetComponentsInChildren<PeepObj>(); //Gets all Peeps from parent
 
-            // int.Parse throws on an empty or non-numeric score, which stops the whole sort.
-            // OrderByDescending is stable, so tied rows keep their current order.
-            List<PeepObj> peeps = allPeeps.OrderByDescending(x => int.Parse(x.score1.text)).ToList(); //Sorts by value of score1
+            // An empty or non-numeric score counts as 0. OrderByDescending is stable, so tied rows
+            // keep their current order.
+            List<PeepObj> peeps = allPeeps.OrderByDescending(x => int.TryParse(x.score1.text, out int score) ? score : 0).ToList(); //Sorts by value of score1
 
             string[] names_Before = new string[peeps.Count];
             string[] score1_Before = new string[peeps.Count];
@@ -92,7 +92,7 @@ public class SortingManager : MonoBehaviour
 
             // Same copy-then-rewrite scheme as SortBy_First, keyed on score2; no winner banner
             // here.
-            List<PeepObj> peeps = allPeeps.OrderByDescending(x => int.Parse(x.score2.text)).ToList(); //Sorts by value of score2
+            List<PeepObj> peeps = allPeeps.OrderByDescending(x => int.TryParse(x.score2.text, out int score) ? score : 0).ToList(); //Sorts by value of score2
 
             string[] names_Before = new string[peeps.Count];
             string[] score1_Before = new string[peeps.Count];
@@ -124,7 +124,7 @@ public class SortingManager : MonoBehaviour
             PeepObj[] allPeeps = PersonsManager.instance.newPersonParent.GetComponentsInChildren<PeepObj>(); //Gets all Peeps from parent
 
             // Same scheme keyed on score3; no winner banner.
-            List<PeepObj> peeps = allPeeps.OrderByDescending(x => int.Parse(x.score3.text)).ToList(); //Sorts by value of score3
+            List<PeepObj> peeps = allPeeps.OrderByDescending(x => int.TryParse(x.score3.text, out int score) ? score : 0).ToList(); //Sorts by value of score3
 
             string[] names_Before = new string[peeps.Count];
             string[] score1_Before = new string[peeps.Count];

@@ -62,11 +62,11 @@ public class VictoryHandler : MonoBehaviour
 
                 if (allPeeps.Length > 1)
                 {
-                    // Every later row whose score1 equals the top score is a tied winner. Parsing
-                    // throws on non-numeric text, as in sorting.
+                    // Every later row whose score1 equals the top score is a tied winner. An empty
+                    // or non-numeric score counts as 0, as in sorting.
                     for (int i = 1; i < allPeeps.Length; i++)
                     {
-                        if ((int.Parse(allPeeps[i].score1.text)) == (int.Parse(allPeeps[0].score1.text)))
+                        if ((int.TryParse(allPeeps[i].score1.text, out int score) ? score : 0) == (int.TryParse(allPeeps[0].score1.text, out int top) ? top : 0))
                         {
                             winnerText.text += " & " + allPeeps[i].name.text;
                         }

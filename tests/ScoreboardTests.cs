@@ -153,15 +153,21 @@ public class ScoreboardTests
     }
 
     [Fact]
-    public void Sort_WithANonNumericScore_ThrowsAndChangesNothing()
+    public void Sort_CountsAnEmptyOrNonNumericScoreAs0()
     {
-        Add_Row("Ann", "1");
-        Add_Row("Bob", "x");
+        Add_Row("Ann", "", "1", "");
+        Add_Row("Bob", "3", "x", "-1");
+        Add_Row("Cy", "x", "", "2");
 
-        Assert.Throws<FormatException>(() => scene.Click("sort"));
+        scene.Click("sort");
+        Assert.Equal(new[] { "Bob", "Ann", "Cy" }, Names());
+        Assert.Equal("Winner:\nBob", scene.victory.winnerText.text);
 
-        Assert.Equal(new[] { "Ann", "Bob" }, Names());
-        Assert.Equal("", scene.victory.winnerText.text);
+        scene.Switch("extra", true);
+        scene.Click("sort2");
+        Assert.Equal(new[] { "Ann", "Bob", "Cy" }, Names());
+        scene.Click("sort3");
+        Assert.Equal(new[] { "Cy", "Ann", "Bob" }, Names());
     }
 
     [Fact]
