@@ -46,11 +46,11 @@ public class PersonsManager : MonoBehaviour
     {
         if(resizer != null && newPersonParent != null)
         {
-            int yourNumber = newPersonParent.childCount + modifier; //Your Number
+            int rowCount = newPersonParent.childCount + modifier;
             float constantY = 50; //Constant Y
             float spaceBet = 0; //Space Between Divs
             // Gaps number one fewer than rows, clamped so an empty list adds no negative gap.
-            float sizeDeltaY = yourNumber * constantY + Mathf.Clamp((yourNumber - 1), 0, 99999) * spaceBet; //Whole Height
+            float sizeDeltaY = rowCount * constantY + Mathf.Clamp((rowCount - 1), 0, 99999) * spaceBet; //Whole Height
             resizer.sizeDelta = new Vector2(resizer.sizeDelta.x, sizeDeltaY);
         }
     }
