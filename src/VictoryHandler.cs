@@ -106,7 +106,7 @@ public class VictoryHandler : MonoBehaviour
 
             if (winnerText)
             {
-                winnerText.color = new Color(winnerText.color.r, winnerText.color.g, winnerText.color.b, animCurve.Evaluate(animpercent) * 1f);
+                winnerText.color = new Color(winnerText.color.r, winnerText.color.g, winnerText.color.b, animCurve.Evaluate(animpercent));
             }
 
             yield return new WaitForEndOfFrame();
@@ -127,7 +127,7 @@ public class VictoryHandler : MonoBehaviour
 
             if (winnerText)
             {
-                winnerText.color = new Color(winnerText.color.r, winnerText.color.g, winnerText.color.b, animCurve.Evaluate(animpercent) * 1f);
+                winnerText.color = new Color(winnerText.color.r, winnerText.color.g, winnerText.color.b, animCurve.Evaluate(animpercent));
             }
 
             yield return new WaitForEndOfFrame();
