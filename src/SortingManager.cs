@@ -46,9 +46,8 @@ public class SortingManager : MonoBehaviour
             // order.
             PeepObj[] allPeeps = PersonsManager.instance.newPersonParent.GetComponentsInChildren<PeepObj>(); //Gets all Peeps from parent
 
-            // An empty or non-numeric score counts as 0. OrderByDescending is stable, so tied rows
-            // keep their current order.
-            List<PeepObj> peeps = allPeeps.OrderByDescending(x => int.TryParse(x.score1.text, out int score) ? score : 0).ToList(); //Sorts by value of score1
+            // OrderByDescending is stable, so tied rows keep their current order.
+            List<PeepObj> peeps = allPeeps.OrderByDescending(x => Score_Value(x.score1)).ToList(); //Sorts by value of score1
 
             string[] names_Before = new string[peeps.Count];
             string[] score1_Before = new string[peeps.Count];
@@ -92,7 +91,7 @@ public class SortingManager : MonoBehaviour
 
             // Same copy-then-rewrite scheme as SortBy_First, keyed on score2; no winner banner
             // here.
-            List<PeepObj> peeps = allPeeps.OrderByDescending(x => int.TryParse(x.score2.text, out int score) ? score : 0).ToList(); //Sorts by value of score2
+            List<PeepObj> peeps = allPeeps.OrderByDescending(x => Score_Value(x.score2)).ToList(); //Sorts by value of score2
 
             string[] names_Before = new string[peeps.Count];
             string[] score1_Before = new string[peeps.Count];
@@ -124,7 +123,7 @@ public class SortingManager : MonoBehaviour
             PeepObj[] allPeeps = PersonsManager.instance.newPersonParent.GetComponentsInChildren<PeepObj>(); //Gets all Peeps from parent
 
             // Same scheme keyed on score3; no winner banner.
-            List<PeepObj> peeps = allPeeps.OrderByDescending(x => int.TryParse(x.score3.text, out int score) ? score : 0).ToList(); //Sorts by value of score3
+            List<PeepObj> peeps = allPeeps.OrderByDescending(x => Score_Value(x.score3)).ToList(); //Sorts by value of score3
 
             string[] names_Before = new string[peeps.Count];
             string[] score1_Before = new string[peeps.Count];
@@ -147,6 +146,14 @@ public class SortingManager : MonoBehaviour
                 allPeeps[i].score3.text = score3_Before[i];
             }
         }
+    }
+
+    /// <summary>
+    /// The score a field holds for sorting and the winner check; empty or non-numeric counts as 0.
+    /// </summary>
+    public static int Score_Value(TMP_InputField field)
+    {
+        return int.TryParse(field.text, out int score) ? score : 0;
     }
 
     public void Sort()

@@ -62,11 +62,11 @@ public class VictoryHandler : MonoBehaviour
 
                 if (allPeeps.Length > 1)
                 {
-                    // Every later row whose score1 equals the top score is a tied winner. An empty
-                    // or non-numeric score counts as 0, as in sorting.
+                    // Every later row whose score1 equals the top score is a tied winner, its score
+                    // read as in sorting.
                     for (int i = 1; i < allPeeps.Length; i++)
                     {
-                        if ((int.TryParse(allPeeps[i].score1.text, out int score) ? score : 0) == (int.TryParse(allPeeps[0].score1.text, out int top) ? top : 0))
+                        if (SortingManager.Score_Value(allPeeps[i].score1) == SortingManager.Score_Value(allPeeps[0].score1))
                         {
                             winnerText.text += " & " + allPeeps[i].name.text;
                         }
